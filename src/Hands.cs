@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+    public class Hands : MonoBehaviour
+    {
+
+        [SerializeField]
+        private Character _myBody;
+        List<Pickable> _pickables = new List<Pickable>();
+        List<Pushable> _pushables = new List<Pushable>();
+
+
+        /// <summary>
+        /// The most recently entered object becomes the target. An object with both components is
+        /// tracked in both lists.
+        /// </summary>
+        void OnTriggerEnter(Collider other) {
+            Pickable pickable = other.transform.GetComponent<Pickable>();
+            if (pickable != null) {
+
+
+                _myBody.CanPick(true, pickable);
+
+                _pickables.Add(pickable);
+            }
+
+            Pushable pushable = other.transform.GetComponent<Pushable>();
+            if (pushable != null) {
+                _myBody.CanPush(true, pushable);
+
+                _pushables.Add(pushable);
+            }
+        }
+
+        void OnTriggerExit(Collider other) {
+            Pickable pickable = other.transform.GetComponent<Pickable>();
+            if (pickable != null) {
+
+                // The target is cleared only when nothing of that kind is left in reach.
+                _pickables.Remove(pickable);
+                if (_pickables.Count == 0)
+                    _myBody.CanPick(false, null);
+            }
+
+            Pushable pushable = other.transform.GetComponent<Pushable>();
+            if (pushable != null) {
+                
+                _pushables.Remove(pushable);
+                if (_pushables.Count == 0)
+                    _myBody.CanPush(false, null);
+                
+            }
+        }
+    }
