@@ -16,6 +16,7 @@ public class CameraController : MonoBehaviour
 	}
 	
 	public void StartShaking(){
+		StartCoroutine(Shake());
 	}
 	
 	/// <summary>

@@ -131,14 +131,15 @@ using UnityEngine.SceneManagement;
 
         /// <summary>
         /// Picking up needs something in reach and empty hands. A held object is never replaced by
-        /// another one.
+        /// another one; while carrying, the load is put down when the put-down spot is free.
         /// </summary>
         public void PickInput() {
             if (_canPick && !_carryingSmth) {
                 Pick();
 
             }
-            if (_carryingSmth && CanLeave) {
+            else if (_carryingSmth && CanLeave) {
+                Leave();
             }
         }
 

@@ -107,6 +107,7 @@ public class MainMenuCharacterSpot : MonoBehaviour
 		CurrentCharacterIndex = CurrentCharacterIndex + 1;
 		CurrentCharacterIndex %= PossibleCharacters.Count;
 		SetCharacter(PossibleCharacters[CurrentCharacterIndex]);
+		LastChange = Time.time;
 	}
 
 	public void SetPrev()
@@ -118,6 +119,7 @@ public class MainMenuCharacterSpot : MonoBehaviour
 			CurrentCharacterIndex = PossibleCharacters.Count - 1;
 		}
 		SetCharacter(PossibleCharacters[CurrentCharacterIndex]);
+		LastChange = Time.time;
 	}
 
 	/// <summary>

@@ -59,6 +59,7 @@ public class SingleWaveController : MonoBehaviour
 		if (other.transform.tag == "Ship" && !forceFlag)
 		{
 			forceFlag = true;
+			StartCoroutine(DisableAfterTime(timeAfterHitToDisable));
 			
 			RaycastHit ray;
 			Vector3 dir = (other.transform.position - transform.position).normalized;
