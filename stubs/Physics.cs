@@ -131,13 +131,18 @@ namespace UnityEngine
 					b.velocity += gravity * dt;
 				b.transform.position += b.velocity * dt;
 			}
-			foreach (Joint j in joints.Where(j => j.connectedBody != null))
+			// Carried bodies follow their carriers, again once those have been pushed out.
+			void Carry()
 			{
-				j.connectedBody.transform.position = j.transform.position + j.offset;
-				Rigidbody carrier = j.GetComponent<Rigidbody>();
-				if (carrier != null)
-					j.connectedBody.velocity = carrier.velocity;
+				foreach (Joint j in joints.Where(j => j.connectedBody != null))
+				{
+					j.connectedBody.transform.position = j.transform.position + j.offset;
+					Rigidbody carrier = j.GetComponent<Rigidbody>();
+					if (carrier != null)
+						j.connectedBody.velocity = carrier.velocity;
+				}
 			}
+			Carry();
 
 			var colliders = Engine.Live<Collider>().Where(c => c.enabled).ToList();
 			var bodies = colliders.ToDictionary(c => c, c => c.attachedRigidbody);
@@ -185,6 +190,8 @@ namespace UnityEngine
 						v = new Vector3(v.x * 0.8f, v.y, v.z * 0.8f);
 					body.velocity = v;
 				}
+
+			Carry();
 
 			foreach ((Collider a, Collider b) in started)
 			{
