@@ -8,13 +8,16 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Each test starts from an empty world with the example's scenes registered.</summary>
-public abstract class World
+public abstract class World : IDisposable
 {
 	protected World()
 	{
 		Engine.Reset();
 		Scenes.Register();
 	}
+
+	// No script may have thrown on the way.
+	public void Dispose() => Assert.Equal(0, Engine.Errors);
 
 	protected static void Play(string line) => Program.Play(line);
 
