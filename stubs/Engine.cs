@@ -200,7 +200,7 @@ namespace UnityEngine
 
 		// ---- Instantiate ----
 
-		internal static T Clone<T>(T original, Transform parent) where T : Object
+		internal static T Clone<T>(T original, Transform parent, Vector3? position = null, Quaternion rotation = default(Quaternion)) where T : Object
 		{
 			GameObject source = original as GameObject ?? (original as Component).gameObject;
 			var map = new Dictionary<Object, Object>();
@@ -214,8 +214,8 @@ namespace UnityEngine
 				copy.transform.Attach(parent);
 			else
 			{
-				copy.transform.localPosition = source.transform.position;
-				copy.transform.localRotation = source.transform.rotation;
+				copy.transform.localPosition = position ?? source.transform.position;
+				copy.transform.localRotation = position.HasValue ? rotation : source.transform.rotation;
 			}
 			if (!building)
 				GoLive(made);

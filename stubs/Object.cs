@@ -33,14 +33,8 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, null);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Clone(original, parent);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			T copy = Engine.Clone(original, null);
-			Transform t = copy is GameObject g ? g.transform : (copy as Component).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return copy;
-		}
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
+			Engine.Clone(original, null, position, rotation);
 
 		public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
 
