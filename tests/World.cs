@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -25,15 +24,7 @@ public abstract class World : IDisposable
 
 	protected static string Shown(string label) => All<Text>().Single(t => t.name == label).text;
 
-	protected static T Get<T>(object target, string field)
-	{
-		for (Type t = target.GetType(); ; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null)
-				return (T)f.GetValue(target);
-		}
-	}
+	protected static T Get<T>(object target, string field) => (T)Prefabs.Field(target, field).GetValue(target);
 
 	protected static void Near(Vector3 expected, Vector3 actual, float within = 0.01f) =>
 		Assert.True((expected - actual).magnitude < within, $"expected {expected.x}, {expected.y}, {expected.z}; was {actual.x}, {actual.y}, {actual.z}");
