@@ -1,7 +1,7 @@
 // Plain stand-in for the Unity engine's player loop: the world of live objects, scene loading,
 // cloning, destroying, script messages, coroutines, Invoke, time, input, log and random. The host
 // (example/, tests/) drives it through Engine: register scene builders, set input, run frames,
-// reset the world. See ../shared/DESIGN.md for what it does and does not do.
+// reset the world.
 using System;
 using System.Collections;
 using System.Collections.Generic;

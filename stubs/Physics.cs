@@ -1,7 +1,7 @@
 // Plain stand-in for Unity's physics: linear motion only (gravity, Force and Impulse, no rotation
 // dynamics, torque or drag), bodies held by a joint anchored to the world or carried by a connected
 // joint, axis-aligned world boxes for colliders, trigger and collision messages, push-out with
-// friction from fixed solid colliders, and Raycast. See ../shared/DESIGN.md, "Physics".
+// friction from fixed solid colliders, and Raycast.
 using System;
 using System.Collections.Generic;
 using System.Linq;
