@@ -36,10 +36,13 @@ using UnityEngine;
             Pickable pickable = other.transform.GetComponent<Pickable>();
             if (pickable != null) {
 
-                // The target is cleared only when nothing of that kind is left in reach.
+                // The target is cleared only when nothing of that kind is left in reach; else the
+                // most recently entered one still in reach becomes the target.
                 _pickables.Remove(pickable);
                 if (_pickables.Count == 0)
                     _myBody.CanPick(false, null);
+                else
+                    _myBody.CanPick(true, _pickables[_pickables.Count - 1]);
             }
 
             Pushable pushable = other.transform.GetComponent<Pushable>();
@@ -48,6 +51,8 @@ using UnityEngine;
                 _pushables.Remove(pushable);
                 if (_pushables.Count == 0)
                     _myBody.CanPush(false, null);
+                else
+                    _myBody.CanPush(true, _pushables[_pushables.Count - 1]);
                 
             }
         }

@@ -198,7 +198,7 @@ public class MultiInput : MonoBehaviour
 
 	/// <summary>
 	/// A new player always takes the lowest inactive slot. If that is another slot, the two entries
-	/// are swapped so slots fill in order.
+	/// swap characters so slots fill in order.
 	/// </summary>
 	private void TryAddNewPlayer(CharacterInput character)
 	{
@@ -217,11 +217,11 @@ public class MultiInput : MonoBehaviour
 			else
 			{
 				CharacterInput notActiveCharacter = _players[keyForNotActive];
-				int keyActive = _players.First(x => x.Value == character).Key;
+				Character joiningCharacter = character.myCharacter;
 				
-				_players[keyForNotActive] = character;
-				_players[keyActive] = notActiveCharacter;
-				ActivePlayer(_players[keyForNotActive].myCharacter);
+				character.myCharacter = notActiveCharacter.myCharacter;
+				notActiveCharacter.myCharacter = joiningCharacter;
+				ActivePlayer(character.myCharacter);
 			}
 
 			// With no lobby transition data, the manager is told a player joined, so the scene can

@@ -10,6 +10,7 @@ public class SplashShipTrigger:MonoBehaviour
         {
             _myParticles.SetActive(true);
             // The splash particles show for one second each time water touches this trigger.
+            CancelInvoke("DisableObj");
             Invoke("DisableObj",1);
         }
     }

@@ -401,6 +401,8 @@ namespace UnityEngine
 
 		internal static void Later(MonoBehaviour owner, string method, float time, float every) =>
 			timers.Add(new Timer { owner = owner, method = method, due = now + time, every = every });
+
+		internal static void Cancel(MonoBehaviour owner, string method) => timers.RemoveAll(t => t.owner == owner && t.method == method);
 	}
 
 	public static class Time

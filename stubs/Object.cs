@@ -126,5 +126,6 @@ namespace UnityEngine
 		public void StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 		public void Invoke(string methodName, float time) => Engine.Later(this, methodName, time, 0f);
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.Later(this, methodName, time, repeatRate);
+		public void CancelInvoke(string methodName) => Engine.Cancel(this, methodName);
 	}
 }

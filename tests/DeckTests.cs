@@ -22,6 +22,13 @@ public class DeckTests : World
 		Rigidbody body = me.GetComponent<Rigidbody>();
 		Cargo crate = CrateAhead();
 		Play("20 K1_Vertical=-1");
+		// A barrel comes into reach after the crate and leaves again: the crate is the target again.
+		Transform barrel = All<Cargo>().First(c => c.name == "Barrel").transform;
+		Vector3 barrelPlace = barrel.position;
+		barrel.position = crate.transform.position + new Vector3(-0.5f, 0, 0);
+		Play("1 K1_Vertical=-1");
+		barrel.position = barrelPlace;
+		Play("1 K1_Vertical=-1");
 		Play("1 K1_Fire K1_Vertical=-1");
 		Assert.Equal(2f, body.mass);
 		Assert.Equal("Carry", me.GetComponent<MeshFilter>().mesh.name);
@@ -84,11 +91,17 @@ public class DeckTests : World
 		Assert.Empty(All<Character>());
 		Assert.Equal(0, GameplayManager.Instance.NumberOfPlayers);
 		Play("1 K2_Fire");
+		// The joiner takes the lowest free slot's character: its id and its start.
 		Character shown = All<Character>().Single();
-		Near(All<PlayerStart>()[1].transform.position, shown.transform.position);
+		Assert.Equal(0, shown.MyId);
+		Near(All<PlayerStart>()[0].transform.position, shown.transform.position);
 		Assert.Equal(1, GameplayManager.Instance.NumberOfPlayers);
 		Play("20 K2_Horizontal=1");
-		Assert.True(shown.transform.position.x > 4);
+		Assert.True(shown.transform.position.x > -2);
+		Play("1 K1_Fire");
+		Character next = All<Character>().Single(c => c != shown);
+		Assert.Equal(1, next.MyId);
+		Near(All<PlayerStart>()[1].transform.position, next.transform.position);
 	}
 
 	[Fact]
@@ -99,6 +112,12 @@ public class DeckTests : World
 		Play("1 K2_Fire");
 		Character me = All<Character>().Single(c => c.MyId == 0), other = All<Character>().Single(c => c.MyId == 1);
 		Play("50 K1_Horizontal=1");
+		// A third body comes into reach after the other and leaves again: the other is pushed.
+		Transform third = Object.Instantiate(Prefabs.Character).transform;
+		third.position = other.transform.position + new Vector3(0, 0, -0.5f);
+		Play("1");
+		third.position = new Vector3(0, 1.5f, -5);
+		Play("1");
 		Play("1 K1_Throw");
 		Assert.True(other.GetComponent<Rigidbody>().velocity.x > 8);
 
