@@ -63,11 +63,11 @@ public class Cargo : MonoBehaviour
 		Destroy(gameObject, 2f);
 	}
 	
-	public void OnDeckHit(Vector3 postion)
+	public void OnDeckHit(Vector3 position)
 	{
 		mySource.PlayOneShot(dropOnDeckClip, Random.Range(0.2f, 0.4f));
 			
-		GameObject particleSys =Instantiate(_dropDownParticle, postion, _dropDownParticle.transform.rotation);
+		GameObject particleSys =Instantiate(_dropDownParticle, position, _dropDownParticle.transform.rotation);
 		Destroy(particleSys, 1f);
 	}
 

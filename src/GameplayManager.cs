@@ -158,7 +158,7 @@ public class GameplayManager : MonoBehaviour
 	private List<bool> PlayerIsDead = new List<bool>();
 	private List<int> PlayerIndex = new List<int>();
 	
-	// Debug functinos
+	// Debug functions
 	public void DebugDieCallback()
 	{
 		for (int i = 0; i < PlayerTimes.Count; ++i)

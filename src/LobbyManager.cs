@@ -56,7 +56,7 @@ public class LobbyManager : MonoBehaviour
         }
     }
 
-    public void PeformActionForPlayer(int playerIndex)
+    public void PerformActionForPlayer(int playerIndex)
     {
         if (IsStartingGame)
         {

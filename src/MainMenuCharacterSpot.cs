@@ -176,9 +176,9 @@ public class MainMenuCharacterSpot : MonoBehaviour
 	public void SetPlayerTime(float seconds)
 	{
 		// Rounds to whole seconds before splitting, e.g. 125.6 becomes 126, shown as 02:06.
-		int floored = Mathf.RoundToInt(seconds);
-		int minutes = floored / 60;
-		int secs = floored % 60;
+		int rounded = Mathf.RoundToInt(seconds);
+		int minutes = rounded / 60;
+		int secs = rounded % 60;
 		StatusText.text = "Time: " + minutes.ToString("00") + ":" + secs.ToString("00");
 		StatusText.color = FontColorSelected;
 		PlayerText.color = FontColorSelected;

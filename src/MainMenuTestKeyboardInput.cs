@@ -45,7 +45,7 @@ public class MainMenuTestKeyboardInput : MonoBehaviour
 
 	private void OnAction()
 	{
-		LobbyManager.Instance.PeformActionForPlayer(PlayerIndex);
+		LobbyManager.Instance.PerformActionForPlayer(PlayerIndex);
 	}
 
 	/// <summary>

@@ -38,15 +38,15 @@ public class MultiInput : MonoBehaviour
 	/// </summary>
 	void Awake()
 	{
-		List<string> joystics = new List<string>(Input.GetJoystickNames());
-		joystics.Add("KEYBOARD");
-		joystics.Add("KEYBOARD");
+		List<string> joysticks = new List<string>(Input.GetJoystickNames());
+		joysticks.Add("KEYBOARD");
+		joysticks.Add("KEYBOARD");
 
-		int keyboardInptCounter = 0;
+		int keyboardInputCounter = 0;
 		PlayerStart[] spawnPoints = FindObjectsOfType<PlayerStart>();
 		gameTransitionInfo = FindObjectOfType<GameplayTransitionData>();
 
-		for (int i = 0; i < joystics.Count && i < 8; i++)
+		for (int i = 0; i < joysticks.Count && i < 8; i++)
 		{
 			CharacterInput input = new CharacterInput();
 
@@ -83,9 +83,9 @@ public class MultiInput : MonoBehaviour
 
 			// Keyboard slots use prefixes K1_ and K2_, joysticks use P plus the slot number, e.g.
 			// slot 0 uses P1_. Input axes must be named with these prefixes.
-			if (joystics[i] == "KEYBOARD")
+			if (joysticks[i] == "KEYBOARD")
 			{
-				input.prefix = "K" + (++keyboardInptCounter) + "_";
+				input.prefix = "K" + (++keyboardInputCounter) + "_";
 			}
 			else
 				input.prefix = "P" + (i + 1) + "_";
@@ -156,19 +156,17 @@ public class MultiInput : MonoBehaviour
 
 	private void TryChangeSkin(CharacterInput character)
 	{
-		// The local value hides the axis-name constant, so the constant must be named through the
-		// class.
-		float hor = Input.GetAxis(character.prefix + MultiInput.hor);
-		if (Mathf.Abs(hor) > 0.2f)
+		float horizontal = Input.GetAxis(character.prefix + hor);
+		if (Mathf.Abs(horizontal) > 0.2f)
 		{
 			if (!character.SelectActionPressed)
 			{
 				character.SelectActionPressed = true;
-				if (hor > 0.2f)
+				if (horizontal > 0.2f)
 				{
 					LobbyManager.Instance.SetNextCharacterForPlayer(character.myKey);
 				}
-				else if (hor < -0.2f)
+				else if (horizontal < -0.2f)
 				{
 					LobbyManager.Instance.SetPrevCharacterForPlayer(character.myKey);
 				}
@@ -186,7 +184,7 @@ public class MultiInput : MonoBehaviour
 		{
 			if (!character.ActionIsPressed)
 			{
-				LobbyManager.Instance.PeformActionForPlayer(character.myKey);
+				LobbyManager.Instance.PerformActionForPlayer(character.myKey);
 				character.ActionIsPressed = true;
 			}
 		}

@@ -7,18 +7,18 @@ using UnityEngine;
         /// <summary>
         /// Counts overlapping colliders. Leaving is allowed again only when the count is back to 0.
         /// </summary>
-        private int _entrence = 0;
+        private int _entrances = 0;
 
         void OnTriggerEnter(Collider other) {
 
             _myBody.CanLeave = false;
-            _entrence++;
+            _entrances++;
         }
 
         void OnTriggerExit(Collider other) {
 
-            _entrence--;
-            if (_entrence == 0) {
+            _entrances--;
+            if (_entrances == 0) {
                 _myBody.CanLeave = true;
             }
         }

@@ -23,7 +23,7 @@ public class TestSpawner : MonoBehaviour
         // The integer overload excludes the upper bound, so the index is always valid for a
         // non-empty array.
         int spawnIndex = Random.Range(0, transforms.Length);
-        GameObject spheraObject = GameObject.Instantiate(speher, transforms[spawnIndex].position, Quaternion.identity);
-       Destroy(spheraObject, destroyAfter);
+        GameObject sphereObject = GameObject.Instantiate(speher, transforms[spawnIndex].position, Quaternion.identity);
+       Destroy(sphereObject, destroyAfter);
     }
 }

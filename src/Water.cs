@@ -41,7 +41,7 @@ public class Water : MonoBehaviour
         StartCoroutine(MyUpdate());
     }
 
-    Color RadnomNewColor (Color baseColor)
+    Color RandomNewColor (Color baseColor)
     {
         float h, s, v;
         Color.RGBToHSV(baseColor, out h, out s, out v);
