@@ -3,11 +3,6 @@ using UnityEngine;
     public class GamepadInput : MonoBehaviour
     {
 
-        public GamepadInput()
-        {
-
-        }
-
         /// <summary>
         /// On any key press, logs every joystick name with its slot number, to show which slot a
         /// pad has.

@@ -151,7 +151,7 @@ public class MainMenuCharacterSpot : MonoBehaviour
 		{
 			State = PlayerConnectionState.Connected;
 			StatusText.text = "CONNECTED";
-			StatusText.color = FontColorConnected; ;
+			StatusText.color = FontColorConnected;
 			PlayerText.color = FontColorConnected;
 		}
 	}
@@ -193,7 +193,7 @@ public class MainMenuCharacterSpot : MonoBehaviour
 		{
 			PlayerText.text += "-WON!";
 		}
-		GameObject cup = GameObject.Instantiate(CupPrefabs[place], (transform));
+		GameObject cup = GameObject.Instantiate(CupPrefabs[place], transform);
 		cup.transform.localPosition = Vector3.zero;
 		cup.transform.localScale = Vector3.one * MeshScale;
 
